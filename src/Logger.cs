@@ -1,0 +1,13 @@
+/*
+ * Switches off all Debug logging as soon as this component wakes.
+ */
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class Logger : MonoBehaviour
+{
+    private void Awake()
+    {
+        Debug.logger.logEnabled = false;
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Dordevel.UserInterface.MainMenu
+{
+    public class BackToMainMenuUiButton : MonoBehaviour
+    {
+        [SerializeField] bool setAsLastSiblingOnAwake = true;
+
+        private void Awake()
+        {
+            if (setAsLastSiblingOnAwake)
+            {
+                transform.SetAsLastSibling();
+            }
+        }
+        public void OnButtonPressedEventHandler()
+        {
+            MainMenuUiController.Instance?.OpenMainMenuPanel();
+        }
+    }
+}

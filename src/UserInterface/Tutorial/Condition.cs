@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Dordevel.UserInterface.Tutorial
+{
+    public delegate void ConditionEventHandler(object sender);
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Dordevel.UserInterface.Tutorial
+{
+    enum EJoystickAxis{
+        Both,
+        Horizontal,
+        Vertical
+    }
+}
