@@ -10,7 +10,7 @@ public class Example : MonoBehaviour
     public ITimeController TimeController;
     private void Start()
     {
-        TimeController = FindObjectOfType<TimeController>();
+        TimeController = FindObjectOfType<Dordevel.Schedule.FlightScheduleTimeController>();
 
         var currentTime = TimeController.GetCurrentTime();
 

@@ -2,7 +2,6 @@
  * Switches off all Debug logging as soon as this component wakes.
  */
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class Logger : MonoBehaviour
 {

@@ -9,7 +9,6 @@ namespace Dordevel
 {
     using UnityEngine;
     using UnityEngine.UI;
-    using DG.Tweening;
     using Dordevel.UserInterface;
     using Dordevel.UserInterface.Tutorial;
     using Dordevel.InGameEnvironments;

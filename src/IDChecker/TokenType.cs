@@ -1,5 +1,3 @@
-using Dordevel.Common;
-
 namespace Dordevel.IDChecker
 {
     public enum TokenType

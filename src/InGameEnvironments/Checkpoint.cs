@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Dordevel.ManagerScene;
 using Dordevel.PlayerScripts;
 
 namespace Dordevel.InGameEnvironments
@@ -13,4 +12,21 @@ namespace Dordevel.InGameEnvironments
     public delegate void CheckpointActionEventHandler(object aSender);
 
     public delegate void CountdownChangedAction(object aSender, int aNewValue);
+
+    public class Checkpoint : MonoBehaviour
+    {
+        [Header("General settings")]
+        [SerializeField] private int id;
+
+        public int ID => id;
+        public ECheckpointType Type => PlayerProfile.Instance.CurrentSettings.CheckpointType;
+
+        private void OnTriggerEnter(Collider other)
+        {
+            if (other.GetComponentInParent<AirplanePawn>() != null)
+            {
+                CheckpointManager.Instance.CheckpointEntered(this);
+            }
+        }
+    }
 }

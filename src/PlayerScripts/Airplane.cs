@@ -1,8 +1,6 @@
 using UnityEngine;
 using Dordevel.InGameEnvironments;
 using Dordevel.UserInterface;
-using Dordevel.UserInterface.InGameUI;
-using static UnityEngine.GraphicsBuffer;
 
 namespace Dordevel.PlayerScripts
 {
@@ -20,4 +18,12 @@ namespace Dordevel.PlayerScripts
         HaveNoFuel }
 
     public delegate void AirplaneActionEventHandler(object sender);
+
+    public class AirplanePawn : MonoBehaviour
+    {
+        /// <summary>
+        /// The cabin's thruster value, 0 without a cabin.
+        /// </summary>
+        public float ThrustersPower => AirplaneCabin.Instance != null ? AirplaneCabin.Instance.ThrusterSliderValue : 0f;
+    }
 }

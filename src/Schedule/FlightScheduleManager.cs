@@ -102,7 +102,7 @@ namespace Dordevel.Schedule
             
             if (result.Length < targetFlightsCount)
             {
-                result = result.Concat(GetNewScheduleList(sourceDB.RecordsList));
+                result = result.Concat(GetNewScheduleList(sourceDB.RecordsList, result.Length)).ToArray();
             }
 
             return result.OrderBy(x => x.DepartureTime).ToArray();
@@ -114,11 +114,11 @@ namespace Dordevel.Schedule
         }
         
 
-        private FlightScheduleRecord[] GetNewScheduleList(System.Collections.Generic.List<FlightScheduleRecord> sourceRecords)
+        private FlightScheduleRecord[] GetNewScheduleList(System.Collections.Generic.List<FlightScheduleRecord> sourceRecords, int existingRecordsCount)
         {
             var result = new System.Collections.Generic.List<FlightScheduleRecord>();
             var lastCreatedFlightTime = (float)timeController.GetCurrentTime() + Random.Range(360, 600);
-            var targetListSize = scheduleArray.Length - 1;
+            var targetListSize = existingRecordsCount;
             
             for (var i = targetListSize; i < targetFlightsCount; i++)
             {

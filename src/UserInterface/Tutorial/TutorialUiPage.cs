@@ -32,9 +32,9 @@ namespace Dordevel.UserInterface.Tutorial
         private void OnEnable()
         {
             TutorialDone += TutorialDoneEventHandler;
-            successCondition.SuccessEvent += SuccessConditionJoystickSuccessedEventHandler;
+            if (successCondition != null) successCondition.SuccessEvent += SuccessConditionJoystickSuccessedEventHandler;
 
-            successCondition.SetTargetEnabled(true);
+            if (successCondition != null) successCondition.SetTargetEnabled(true);
 
             isDone = false;
 
@@ -49,9 +49,9 @@ namespace Dordevel.UserInterface.Tutorial
         private void OnDisable()
         {
             TutorialDone -= TutorialDoneEventHandler;
-            successCondition.SuccessEvent -= SuccessConditionJoystickSuccessedEventHandler;
+            if (successCondition != null) successCondition.SuccessEvent -= SuccessConditionJoystickSuccessedEventHandler;
 
-            successCondition.SetTargetEnabled(isDone);
+            if (successCondition != null) successCondition.SetTargetEnabled(isDone);
         }
 
         private void OnValidate()

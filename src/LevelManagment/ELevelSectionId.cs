@@ -1,0 +1,10 @@
+namespace Dordevel.LevelManagment
+{
+    public enum ELevelSectionId
+    {
+        Tutorial,
+        InAir,
+        TakeOff,
+        Landing
+    }
+}
