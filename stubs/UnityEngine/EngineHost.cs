@@ -26,6 +26,7 @@ namespace UnityEngine
         private static int sceneCounter = 1;
         private static AsyncOperation pendingLoad;
         private static string pendingPath;
+        private static int pendingFrame;
 
         public static readonly List<string> Output = new List<string>();
         public static event Action<string> Printed;
@@ -95,7 +96,7 @@ namespace UnityEngine
             FrameCount++;
             Time.Advance(FrameTime);
             Input.BeginFrame();
-            if (pendingLoad != null)
+            if (pendingLoad != null && FrameCount > pendingFrame + 1)
             {
                 var operation = pendingLoad;
                 pendingLoad = null;
@@ -123,6 +124,8 @@ namespace UnityEngine
 
         // ##### Scenes
 
+        internal static string ScenePath(int buildIndex) => scenes[buildIndex].path;
+
         internal static Scene FindScene(string path)
         {
             var index = scenes.FindIndex(s => s.path == path);
@@ -149,6 +152,7 @@ namespace UnityEngine
         {
             FindScene(path);
             pendingPath = path;
+            pendingFrame = FrameCount;
             return pendingLoad = new AsyncOperation();
         }
 

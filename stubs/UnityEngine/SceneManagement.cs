@@ -26,6 +26,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => EngineHost.ActiveScene;
         public static void LoadScene(string sceneName) => EngineHost.LoadScene(sceneName);
+        public static void LoadScene(int sceneBuildIndex) => EngineHost.LoadScene(EngineHost.ScenePath(sceneBuildIndex));
         public static AsyncOperation LoadSceneAsync(string sceneName) => EngineHost.LoadSceneAsync(sceneName);
 
         internal static void RaiseSceneLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
