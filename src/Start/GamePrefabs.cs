@@ -41,7 +41,7 @@ namespace Dordevel.Start
             checkpointCourse = CheckpointCourse();
             airplane = EngineHost.NewPrefab("Airplane");
             airplane.AddComponent<AirplanePawn>();
-            airplane.AddComponent<Collider>().isTrigger = false;
+            airplane.AddComponent<Collider>();
 
             var levelUi = LevelUi("LevelUi", null);
             var groundTutorialUi = LevelUi("GroundTutorialUi", GroundTutorial);
@@ -155,7 +155,7 @@ namespace Dordevel.Start
             {
                 var checkpoint = Node(course.transform, "Checkpoint" + (i + 1), positions[i]);
                 Add<Checkpoint>(checkpoint, "id", i);
-                checkpoint.AddComponent<Collider>().isTrigger = true;
+                checkpoint.AddComponent<Collider>();
             }
             Add<CheckpointManager>(course, "startTransform", Node(course.transform, "Start", Vector3.zero).transform);
             return course;

@@ -95,11 +95,11 @@ namespace Dordevel.Start
             camera.transform.position = new Vector3(0f, 0f, -10f);
 
             var area = new GameObject("PlayableArea");
-            area.AddComponent<Collider>().isTrigger = true;
+            area.AddComponent<Collider>();
             area.AddComponent<PlayableArea>();
 
             var water = new GameObject("Water");
-            water.AddComponent<Collider>().isTrigger = true;
+            water.AddComponent<Collider>();
             water.AddComponent<WaterPlane>();
 
             Add<SceneInitialization>(new GameObject("SceneInitialization"), "mainScriptsPrefab", prefabs.MainScripts);

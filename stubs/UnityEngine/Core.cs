@@ -21,7 +21,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime => 0.02f;
-        public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
+        public static float timeScale { get => scale; set => scale = value; }
 
         internal static void Reset()
         {
@@ -185,9 +185,7 @@ namespace UnityEngine
         };
 
         public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, settings);
-        public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
     }
 
@@ -214,9 +212,8 @@ namespace UnityEngine
         /// <summary>Reads the game's Resources folder, copied next to the program.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            var baseName = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            var file = new[] { ".txt", ".json", ".bytes" }.Select(ext => baseName + ext).FirstOrDefault(File.Exists);
-            if (file == null || typeof(T) != typeof(TextAsset)) return null;
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            if (!File.Exists(file) || typeof(T) != typeof(TextAsset)) return null;
             return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = path };
         }
     }
@@ -246,10 +243,7 @@ namespace UnityEngine
         public bool Play() => isPlaying = true;
     }
 
-    public class Collider : Component
-    {
-        public bool isTrigger;
-    }
+    public class Collider : Component { }
 
     public class Camera : Behaviour
     {

@@ -42,7 +42,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), EngineHost.ActiveSceneHandle)
         {
             foreach (var type in components.Where(t => t != typeof(RectTransform) && t != typeof(Transform)))
@@ -149,8 +148,6 @@ namespace UnityEngine
                 if (owner != null) EngineHost.Refresh(owner, false);
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
