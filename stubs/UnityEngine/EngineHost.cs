@@ -23,7 +23,6 @@ namespace UnityEngine
         private static readonly List<(string path, Action build)> scenes = new List<(string, Action)>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static bool building;
-        private static int sceneCounter = 1;
         private static AsyncOperation pendingLoad;
         private static string pendingPath;
         private static int pendingFrame;
@@ -31,7 +30,8 @@ namespace UnityEngine
         public static readonly List<string> Output = new List<string>();
         public static event Action<string> Printed;
         public static int FrameCount { get; private set; }
-        internal static int ActiveSceneHandle => sceneCounter;
+        /// <summary>Roots of the loaded scene; 0 marks assets and -1 the roots kept across loads.</summary>
+        internal const int ActiveSceneHandle = 1;
         internal static Scene ActiveScene;
 
         public static void Print(string line)
@@ -138,7 +138,6 @@ namespace UnityEngine
             var scene = FindScene(path);
             foreach (var go in Roots().Where(g => g.sceneHandle != KeptHandle).ToList()) DestroyNow(go);
             ActiveScene = scene;
-            sceneCounter++;
             var firstNew = objects.Count;
             building = true;
             try { scenes[scene.buildIndex].build(); }

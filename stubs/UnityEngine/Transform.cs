@@ -53,7 +53,6 @@ namespace UnityEngine
             var worldPosition = position;
             var worldRotation = rotation;
             parentTransform?.children.Remove(this);
-            if (parentTransform == null && newParent != null) gameObject.sceneHandle = 0;
             if (parentTransform != null && newParent == null) gameObject.sceneHandle = EngineHost.ActiveSceneHandle;
             parentTransform = newParent;
             newParent?.children.Add(this);
