@@ -307,7 +307,7 @@ namespace Tests
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
-            game.Run("exit PlayableArea Airplane(Clone)");
+            game.Run("enter CheckpointManager(Clone)/Checkpoint1 Airplane(Clone)", "exit PlayableArea Airplane(Clone)");
             Assert.Equal("Return to the flight area! 5", game.TextOf(Ui + "/OutOfAreaCountdown/Text"));
             game.Run("wait 2");
             Assert.True(game.Get<Image>(Ui + "/WhiteScreen").color.a > 0f);
@@ -319,7 +319,7 @@ namespace Tests
             Assert.True(game.Get<Image>(Ui + "/WhiteScreen").color.a < clearing);
 
             game.Run("exit PlayableArea Airplane(Clone)", "wait 6");
-            Assert.Equal("Rings remaining: 3", game.TextOf(Cabin + "/BoardComputer/Display/Text"));
+            Assert.Equal("Rings remaining: 2", game.TextOf(Cabin + "/BoardComputer/Display/Text"));
             Assert.Equal(game.Find("CheckpointManager(Clone)/Checkpoint1").transform.position, GameInstance.Instance.AirplanePawn.transform.position);
             Assert.Empty(game.Events("level_failed"));
         }
@@ -330,7 +330,7 @@ namespace Tests
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
             game.Run("enter Water Airplane(Clone)");
-            Assert.Equal(game.Find("CheckpointManager(Clone)/Checkpoint1").transform.position, GameInstance.Instance.AirplanePawn.transform.position);
+            Assert.Equal(game.Find("CheckpointManager(Clone)/Start").transform.position, GameInstance.Instance.AirplanePawn.transform.position);
             Assert.Equal("Rings remaining: 3", game.TextOf(Cabin + "/BoardComputer/Display/Text"));
         }
 
@@ -429,7 +429,8 @@ namespace Tests
             Assert.Equal(2, cabin.Split('\n').Count(line => line.Contains("[Toggle on locked]")));
             Assert.Contains("[AudioSource playing pitch=2.00]", cabin);
 
-            game.Run("enter Water Airplane(Clone)", "tap", "wait 0.1");
+            GameInstance.Instance.AirplanePawn.transform.position = new Vector3(0f, 50f, -30f);
+            game.Run("tap", "wait 0.1");
             Assert.Single(game.Events("tutorial_completed"));
             Assert.Equal(GameInstance.Instance.AirplanePawn.transform.position, CheckpointManager.Instance.StartTransform.position);
             Assert.NotEqual(Vector3.zero, CheckpointManager.Instance.StartTransform.position);

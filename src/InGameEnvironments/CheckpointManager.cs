@@ -72,11 +72,11 @@ namespace Dordevel.InGameEnvironments
         }
 
         /// <summary>
-        /// Puts the airplane at the current checkpoint, or at the start when none is left.
+        /// Puts the airplane at the last checkpoint behind it, or at the start when none is behind it yet.
         /// </summary>
         public void RespawnAirplane()
         {
-            var target = CurrentCheckpoint != null ? CurrentCheckpoint.transform : startTransform;
+            var target = currentIndex > 0 ? checkpoints[currentIndex - 1].transform : startTransform;
             var airplaneTransform = GameInstance.Instance.AirplanePawn.transform;
 
             airplaneTransform.position = target.position;

@@ -32,9 +32,11 @@ namespace Dordevel.UserInterface.Tutorial
         private void OnEnable()
         {
             TutorialDone += TutorialDoneEventHandler;
-            if (successCondition != null) successCondition.SuccessEvent += SuccessConditionJoystickSuccessedEventHandler;
-
-            if (successCondition != null) successCondition.SetTargetEnabled(true);
+            if (successCondition != null)
+            {
+                successCondition.SuccessEvent += SuccessConditionJoystickSuccessedEventHandler;
+                successCondition.SetTargetEnabled(true);
+            }
 
             isDone = false;
 
@@ -49,9 +51,11 @@ namespace Dordevel.UserInterface.Tutorial
         private void OnDisable()
         {
             TutorialDone -= TutorialDoneEventHandler;
-            if (successCondition != null) successCondition.SuccessEvent -= SuccessConditionJoystickSuccessedEventHandler;
-
-            if (successCondition != null) successCondition.SetTargetEnabled(isDone);
+            if (successCondition != null)
+            {
+                successCondition.SuccessEvent -= SuccessConditionJoystickSuccessedEventHandler;
+                successCondition.SetTargetEnabled(isDone);
+            }
         }
 
         private void OnValidate()
