@@ -26,29 +26,14 @@ namespace Dordevel
     }
 
     [Serializable]
-    public class UserLevelProgress
+    public class UserLevelProgress : PlayerPrefsRecord
     {
-        private const string PrefsKey = "UserLevelProgress";
+        protected override string PrefsKey => "UserLevelProgress";
 
         [SerializeField] private List<LevelProgress> levels = new List<LevelProgress>();
 
         public int TotalStars => levels.Sum(x => x.StarsEarned);
         public int TotalLevels => levels.Count;
-
-        public void Init()
-        {
-            var serializedString = PlayerPrefs.GetString(PrefsKey);
-            if (!string.IsNullOrEmpty(serializedString))
-            {
-                JsonUtility.FromJsonOverwrite(serializedString, this);
-            }
-        }
-
-        public void Save()
-        {
-            PlayerPrefs.SetString(PrefsKey, JsonUtility.ToJson(this));
-            PlayerPrefs.Save();
-        }
 
         public LevelProgress GetLevelProgress(int aLevelId)
         {

@@ -7,9 +7,9 @@ using UnityEngine;
 namespace Dordevel
 {
     [Serializable]
-    public class UserProperties
+    public class UserProperties : PlayerPrefsRecord
     {
-        private const string PrefsKey = "UserProperties";
+        protected override string PrefsKey => "UserProperties";
 
         [SerializeField] private int sessionNumber;
         [SerializeField] private string activeExperiment;
@@ -17,21 +17,6 @@ namespace Dordevel
         [SerializeField] private int starsCount;
 
         public string ActiveExperiment => activeExperiment;
-
-        public void Init()
-        {
-            var serializedString = PlayerPrefs.GetString(PrefsKey);
-            if (!string.IsNullOrEmpty(serializedString))
-            {
-                JsonUtility.FromJsonOverwrite(serializedString, this);
-            }
-        }
-
-        public void Save()
-        {
-            PlayerPrefs.SetString(PrefsKey, JsonUtility.ToJson(this));
-            PlayerPrefs.Save();
-        }
 
         public void IncrementSessionNumber()
         {
