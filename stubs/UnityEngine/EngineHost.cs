@@ -88,7 +88,7 @@ namespace UnityEngine
 
         public static void Broadcast(string message, params object[] args)
         {
-            foreach (var go in objects.Where(g => !g.destroyed && InScene(g) && g.activeInHierarchy).ToList()) Send(go, message, args);
+            foreach (var go in ActiveObjects()) Send(go, message, args);
         }
 
         public static void Step()
@@ -105,7 +105,7 @@ namespace UnityEngine
             }
             foreach (var behaviour in LiveBehaviours().Where(b => !b.started))
             {
-                if (!IsLive(behaviour) || behaviour.started) continue;
+                if (!IsLive(behaviour)) continue;
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
@@ -177,14 +177,14 @@ namespace UnityEngine
             }
         }
 
+        private static List<GameObject> ActiveObjects() => objects.Where(g => !g.destroyed && InScene(g) && g.activeInHierarchy).ToList();
+
         internal static IEnumerable<T> FindAll<T>() where T : Object =>
-            objects.Where(g => !g.destroyed && InScene(g) && g.activeInHierarchy)
-                .SelectMany(g => typeof(T) == typeof(GameObject) ? new Object[] { g } : g.components.Where(c => !c.destroyed).Cast<Object>())
+            ActiveObjects().SelectMany(g => typeof(T) == typeof(GameObject) ? new Object[] { g } : g.components.Where(c => !c.destroyed).Cast<Object>())
                 .OfType<T>().ToList();
 
         private static List<MonoBehaviour> LiveBehaviours() =>
-            objects.Where(g => !g.destroyed && InScene(g) && g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(IsLive).ToList();
+            ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(IsLive).ToList();
 
         private static bool IsLive(MonoBehaviour b) => !b.destroyed && b.awoken && b.isEnabled && b.owner.activeInHierarchy && InScene(b.owner);
 
