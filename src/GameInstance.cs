@@ -70,6 +70,11 @@ namespace Dordevel
             transform.SetAsLastSibling();
         }
 
+        private void OnDisable()
+        {
+            SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
+        }
+
         void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
         {
             if (LoadingScreen.Instance != null)

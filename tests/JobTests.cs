@@ -176,9 +176,11 @@ namespace Tests
             Assert.Matches(@"^\d{3} / \d{3}$", game.TextOf(Item(0) + "/Passengers"));
             Assert.Equal("inProcess", game.Get<Image>(Item(0) + "/Status").sprite.name);
 
-            var before = TimeSpan.Parse(game.TextOf(Item(0) + "/Countdown"));
+            // A cleared item stops no other item's countdown.
+            game.Get<FlightSelectionItem>(Item(0)).Clear();
+            var before = TimeSpan.Parse(game.TextOf(Item(1) + "/Countdown"));
             game.Run("wait 2");
-            Assert.InRange((before - TimeSpan.Parse(game.TextOf(Item(0) + "/Countdown"))).TotalSeconds, 1, 3);
+            Assert.InRange((before - TimeSpan.Parse(game.TextOf(Item(1) + "/Countdown"))).TotalSeconds, 1, 3);
         }
 
         [Fact]
@@ -310,9 +312,12 @@ namespace Tests
             game.Run("enter CheckpointManager(Clone)/Checkpoint1 Airplane(Clone)", "exit PlayableArea Airplane(Clone)");
             Assert.Equal("Return to the flight area! 5", game.TextOf(Ui + "/OutOfAreaCountdown/Text"));
             game.Run("wait 2");
-            Assert.True(game.Get<Image>(Ui + "/WhiteScreen").color.a > 0f);
+            var filled = game.Get<Image>(Ui + "/WhiteScreen").color.a;
+            Assert.True(filled > 0f);
 
-            game.Run("enter PlayableArea Airplane(Clone)", "wait 1");
+            game.Run("enter PlayableArea Airplane(Clone)");
+            Assert.True(game.Get<Image>(Ui + "/WhiteScreen").color.a <= filled);
+            game.Run("wait 1");
             Assert.False(game.Find(Ui + "/OutOfAreaCountdown/Text").activeSelf);
             var clearing = game.Get<Image>(Ui + "/WhiteScreen").color.a;
             game.Run("wait 2");
@@ -415,7 +420,7 @@ namespace Tests
             game.Run("toggle " + ui + "/Cabin/Chassis/Toggle on", "wait 0.1");
             Assert.Single(game.Events("tutorial_completed"));
             Assert.Equal(new[] { "TapPage", "EnginePage", "ChassisPage" },
-                game.Events("tutorial_page_completed").Select(e => (string)e["tutorialPageName"]).Distinct());
+                game.Events("tutorial_page_completed").Select(e => (string)e["tutorialPageName"]));
             Assert.Equal("Fly through 3 rings", game.TextOf(ui + "/Cabin/BoardComputer/Display/Text"));
         }
 
@@ -423,7 +428,10 @@ namespace Tests
         public void Job26_InAirTutorialLocksTheControlsAndMovesTheCourseToTheAirplane()
         {
             using var game = new GameDriver().Start();
+            Input.Tap(30); // a finger still down from the play button
             game.PlayLevel("Tutorial", 1);
+            Assert.Empty(game.Events("tutorial_completed"));
+            Assert.Equal(1f, game.Get<Image>("InAirTutorialUi(Clone)/Cabin").color.a); // no transparency experiment
             var cabin = game.Show("InAirTutorialUi(Clone)/Cabin");
             Assert.Contains("Slider [Slider 1.00 locked]", cabin);
             Assert.Equal(2, cabin.Split('\n').Count(line => line.Contains("[Toggle on locked]")));

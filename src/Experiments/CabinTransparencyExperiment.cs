@@ -58,7 +58,7 @@ namespace Dordevel.Experiments
 
                 if (airplanePawn != null)
                 {
-                    currentAlphaValue = Mathf.Lerp(currentAlphaValue, 1f - airplanePawn.ThrustersPower, Time.fixedDeltaTime);
+                    currentAlphaValue = Mathf.Lerp(currentAlphaValue, isEnabled ? maxAlphaValue : 1f - airplanePawn.ThrustersPower, Time.fixedDeltaTime);
                 }
 
                 currentAlphaValue = Mathf.Clamp(currentAlphaValue, minAlphaValue, maxAlphaValue);

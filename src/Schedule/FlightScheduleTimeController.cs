@@ -68,6 +68,7 @@ namespace Dordevel.Schedule
                     {
                         timers[i] = null;
                         timers.RemoveAt(i);
+                        i--;
                     }
                     else if (timers[i].TimeEnd < syncTime.CurrentTime)
                     {

@@ -41,6 +41,10 @@ namespace Dordevel.UserInterface
             {
                 BeginCountdown();
             }
+            else if (countdownRoutine != null)
+            {
+                StopCoroutine(countdownRoutine);
+            }
         }
 
         void BeginCountdown()

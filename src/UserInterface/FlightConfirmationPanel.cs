@@ -68,7 +68,8 @@ namespace Dordevel.UserInterface
         private void UpdatePanelView(System.Object sender)
         {
             headerText.text = currentFlight.Name;
-            countdownValueText.text = TimeSpan.FromSeconds(currentFlight.RemainingSecondsToFlight).ToString(@"hh\:mm\:ss");
+            var timeSpan = TimeSpan.FromSeconds(currentFlight.RemainingSecondsToFlight);
+            countdownValueText.text = string.Format("{0:00}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
             passengersValueText.text = currentFlight.PassengersCountString;
             rewardValueText.text = currentFlight.RewardValueId.ToString();
 

@@ -79,10 +79,12 @@ namespace Dordevel.UserInterface
 
         void UpdateView(object sender)
         {
-            if(currentRecord != null)
+            if(currentRecord == null)
             {
-                passengerText.text = currentRecord.PassengersCountString;
+                return;
             }
+
+            passengerText.text = currentRecord.PassengersCountString;
 
             if(currentRecord.IsReadyToStart)
             {

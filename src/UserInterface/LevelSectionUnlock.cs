@@ -12,7 +12,7 @@ namespace Dordevel.UserInterface
 
         private void Awake()
         {
-            gameObject.SetActive(requiredUserLevel < Singleton<PlayerProfile>.Instance.TotalStars);
+            gameObject.SetActive(requiredUserLevel <= Singleton<PlayerProfile>.Instance.TotalStars);
         }
 
     }

@@ -79,7 +79,7 @@ namespace Dordevel.UserInterface
         private IEnumerator ClearingCoroutine()
         {
             transform.SetAsFirstSibling();
-            currentAlphaValue = 1f;
+            currentAlphaValue = mainImage.color.a;
             while (currentAlphaValue > 0f)
             {
                 SetAlphaLevel(currentAlphaValue);

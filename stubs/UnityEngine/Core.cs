@@ -38,23 +38,37 @@ namespace UnityEngine
         }
     }
 
+    public enum TouchPhase { Began, Stationary }
+
+    public struct Touch
+    {
+        public TouchPhase phase;
+    }
+
     public static class Input
     {
-        private static bool tapPending, touched;
+        private static int pendingFrames, heldFrames;
+        private static bool began;
 
-        public static int touchCount => touched ? 1 : 0;
-        public static bool GetMouseButtonDown(int button) => button == 0 && touched;
+        public static int touchCount => heldFrames > 0 ? 1 : 0;
+        public static bool GetMouseButtonDown(int button) => button == 0 && began;
+        public static Touch GetTouch(int index) => new Touch { phase = began ? TouchPhase.Began : TouchPhase.Stationary };
 
-        /// <summary>The host's touch: it is seen during the next frame.</summary>
-        public static void Tap() => tapPending = true;
+        /// <summary>The host's touch: it begins in the next frame and is held for that many frames.</summary>
+        public static void Tap(int frames = 1) => pendingFrames = frames;
 
         internal static void BeginFrame()
         {
-            touched = tapPending;
-            tapPending = false;
+            began = pendingFrames > 0;
+            heldFrames = began ? pendingFrames : Math.Max(0, heldFrames - 1);
+            pendingFrames = 0;
         }
 
-        internal static void Reset() => tapPending = touched = false;
+        internal static void Reset()
+        {
+            pendingFrames = heldFrames = 0;
+            began = false;
+        }
     }
 
     public interface ILogger

@@ -70,8 +70,9 @@ namespace Dordevel.UserInterface.Tutorial
         {
             if (anyClickToSuccess)
             {
-                if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
+                if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
                 {
+                    isDone = true;
                     TutorialDone?.Invoke(this);
                 }
             }
@@ -86,6 +87,7 @@ namespace Dordevel.UserInterface.Tutorial
 
         private void SuccessConditionJoystickSuccessedEventHandler(object sender)
         {
+            isDone = true;
             TutorialDone?.Invoke(this);
         }
     }
