@@ -90,7 +90,7 @@ namespace Dordevel
             // never zero again, and ApplyChanges stores it.
             if (newSettings.RandomSeed == 0)
             {
-                randomSeed = System.DateTime.Now.DayOfYear + System.DateTime.Now.Second;
+                randomSeed = DateTime.Now.DayOfYear + DateTime.Now.Second;
             }
             else
             {
@@ -125,7 +125,7 @@ namespace Dordevel
             verticalInversionOnRightJoystick = false;
             checkpointType = ECheckpointType.Circle;
             speedMultiply = 1.25f;
-            randomSeed = System.DateTime.Now.DayOfYear + System.DateTime.Now.Second;
+            randomSeed = DateTime.Now.DayOfYear + DateTime.Now.Second;
             outOfPlayableAreaHandler = EOutOfPlayableArea.RespawnNearCheckpoint;
 
             cabinExperiment = ECabinExperiment.OldCabin;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Dordevel.UserInterface.Sockets;
 
 namespace Dordevel.Experiments
@@ -14,7 +15,7 @@ namespace Dordevel.Experiments
 
             if (sensorsSocket != null)
             {
-                allImages = sensorsSocket.GetComponentsInChildren<UnityEngine.UI.Image>();
+                allImages = sensorsSocket.GetComponentsInChildren<Image>();
             }
         }
 

@@ -31,7 +31,7 @@ namespace Dordevel.LevelManagment
         private ScrollRect scrollRect = default;
 
         private LevelManagerScriptableObject levelsManager = default;
-        private List<Dordevel.LevelManagment.LevelSelectionItem> levelSelectionItems = default;
+        private List<LevelSelectionItem> levelSelectionItems = default;
 
         public int OpenedLevelsCount
         {

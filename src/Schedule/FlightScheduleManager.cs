@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -16,7 +17,7 @@ namespace Dordevel.Schedule
 
         private ITimeController timeController;
         
-        public System.Collections.Generic.List<FlightScheduleRecord> ScheduleList => scheduleArray.ToList();
+        public List<FlightScheduleRecord> ScheduleList => scheduleArray.ToList();
         public float ScheduleTimeSize => scheduleTimeSize;
         
         public float ScheduleTimeSizeMinutes => ScheduleTimeSize * 60f;
@@ -114,13 +115,12 @@ namespace Dordevel.Schedule
         }
         
 
-        private FlightScheduleRecord[] GetNewScheduleList(System.Collections.Generic.List<FlightScheduleRecord> sourceRecords, int existingRecordsCount)
+        private FlightScheduleRecord[] GetNewScheduleList(List<FlightScheduleRecord> sourceRecords, int existingRecordsCount)
         {
-            var result = new System.Collections.Generic.List<FlightScheduleRecord>();
+            var result = new List<FlightScheduleRecord>();
             var lastCreatedFlightTime = (float)timeController.GetCurrentTime() + Random.Range(360, 600);
-            var targetListSize = existingRecordsCount;
             
-            for (var i = targetListSize; i < targetFlightsCount; i++)
+            for (var i = existingRecordsCount; i < targetFlightsCount; i++)
             {
                 var newRecord = new FlightScheduleRecord(GetRandomRecord(sourceRecords));
                 newRecord.Init(lastCreatedFlightTime);
@@ -139,9 +139,9 @@ namespace Dordevel.Schedule
                 .ToArray();
         }
 
-        private FlightScheduleRecord GetRandomRecord(System.Collections.Generic.List<FlightScheduleRecord> fromList)
+        private FlightScheduleRecord GetRandomRecord(List<FlightScheduleRecord> fromList)
         {
-            return fromList[UnityEngine.Random.Range(0,  fromList.Count)];
+            return fromList[Random.Range(0,  fromList.Count)];
         }
         
         private FlightScheduleRecord GetHightCoastFlight(FlightScheduleRecord[] fromArray)

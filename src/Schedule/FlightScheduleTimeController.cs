@@ -37,23 +37,17 @@ namespace Dordevel.Schedule
         
         public float GetSecondsToFlight(TimerObject fromTimeObject)
         {
-            var timeController = (ITimeController) this;
-            
-            return Mathf.Clamp((float)(fromTimeObject.TimeEnd - timeController.GetCurrentTime()), 0, float.MaxValue);
+            return Mathf.Clamp((float)(fromTimeObject.TimeEnd - ((ITimeController) this).GetCurrentTime()), 0, float.MaxValue);
         }
         
         public float GetSecondsToFlight(double departureTime)
         {
-            var timeController = (ITimeController) this;
-            
-            return Mathf.Clamp((float)(departureTime - timeController.GetCurrentTime()), 0, float.MaxValue);
+            return Mathf.Clamp((float)(departureTime - ((ITimeController) this).GetCurrentTime()), 0, float.MaxValue);
         }
         
         public double GetSecondsToFlight(FlightScheduleRecord fromRecord)
         {
-            var timeController = (ITimeController) this;
-            
-            return Mathf.Clamp((float)(fromRecord.DepartureTime - timeController.GetCurrentTime()), 0, float.MaxValue);
+            return Mathf.Clamp((float)(fromRecord.DepartureTime - ((ITimeController) this).GetCurrentTime()), 0, float.MaxValue);
         }
 
         private IEnumerator TickRoutine()
@@ -116,7 +110,7 @@ namespace Dordevel.Schedule
             TimeUpEvent -= handler;
         }
 
-        System.Collections.Generic.List<TimerObject> ITimeController.GetTimers()
+        List<TimerObject> ITimeController.GetTimers()
         {
             return timers;
         }

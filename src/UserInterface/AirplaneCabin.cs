@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Dordevel.Audio;
 using Dordevel.UserInterface.Sockets;
 
 namespace Dordevel.UserInterface
@@ -21,7 +22,7 @@ namespace Dordevel.UserInterface
         private ToggleSocket engineToggleSocket = default;
 
         // ##### Cached
-        private Dordevel.Audio.EngineAudioController engineAudioController = default;
+        private EngineAudioController engineAudioController = default;
 
 
         public Joystick RightJoystick
@@ -75,7 +76,7 @@ namespace Dordevel.UserInterface
         protected override void Awake()
         {
             base.Awake();
-            engineAudioController = GetComponent<Dordevel.Audio.EngineAudioController>();
+            engineAudioController = GetComponent<EngineAudioController>();
         }
 
         void OnValidate()

@@ -60,12 +60,11 @@ namespace Dordevel.UserInterface
 
         public void Init(TimerObject displayingTimeObject)
         {
-            var targetObject = displayingTimeObject;
-            currentFlight = (FlightScheduleRecord) targetObject.TimerContent.First();
+            currentFlight = (FlightScheduleRecord) displayingTimeObject.TimerContent.First();
             UpdatePanelView(this);
         }
 
-        private void UpdatePanelView(System.Object sender)
+        private void UpdatePanelView(object sender)
         {
             headerText.text = currentFlight.Name;
             var timeSpan = TimeSpan.FromSeconds(currentFlight.RemainingSecondsToFlight);

@@ -110,9 +110,9 @@ namespace Dordevel.UserInterface
 
         void SetDefault()
         {
-            nameText.text = string.Format("Name - Name");
-            passengerText.text = string.Format("000 / 000");
-            countdownText.text = string.Format("00:00:00");
+            nameText.text = "Name - Name";
+            passengerText.text = "000 / 000";
+            countdownText.text = "00:00:00";
         }
 
         void InfoButtonClicked()
