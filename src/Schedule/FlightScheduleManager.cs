@@ -75,8 +75,8 @@ namespace Dordevel.Schedule
                 return;
             }
             
-            var hightCoastFlight = GetHightCoastFlight(scheduleArray);
-            Singleton<NotificationWrapper>.Instance.CreateHightlyLoadedFlightReminder(hightCoastFlight);
+            var highlyLoadedFlight = GetHighlyLoadedFlight(scheduleArray);
+            Singleton<NotificationWrapper>.Instance.CreateHightlyLoadedFlightReminder(highlyLoadedFlight);
             
             var targetFlights = scheduleArray.Where(x => x.EnabledNotifications);
             foreach (var flightRecord in targetFlights)
@@ -144,7 +144,7 @@ namespace Dordevel.Schedule
             return fromList[Random.Range(0,  fromList.Count)];
         }
         
-        private FlightScheduleRecord GetHightCoastFlight(FlightScheduleRecord[] fromArray)
+        private FlightScheduleRecord GetHighlyLoadedFlight(FlightScheduleRecord[] fromArray)
         {
             return fromArray
                 .OrderByDescending(x => x.CurrentPassengersCount)

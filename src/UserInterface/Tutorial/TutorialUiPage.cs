@@ -34,7 +34,7 @@ namespace Dordevel.UserInterface.Tutorial
             TutorialDone += TutorialDoneEventHandler;
             if (successCondition != null)
             {
-                successCondition.SuccessEvent += SuccessConditionJoystickSuccessedEventHandler;
+                successCondition.SuccessEvent += SuccessConditionMetEventHandler;
                 successCondition.SetTargetEnabled(true);
             }
 
@@ -53,7 +53,7 @@ namespace Dordevel.UserInterface.Tutorial
             TutorialDone -= TutorialDoneEventHandler;
             if (successCondition != null)
             {
-                successCondition.SuccessEvent -= SuccessConditionJoystickSuccessedEventHandler;
+                successCondition.SuccessEvent -= SuccessConditionMetEventHandler;
                 successCondition.SetTargetEnabled(isDone);
             }
         }
@@ -85,7 +85,7 @@ namespace Dordevel.UserInterface.Tutorial
             OnPageClosed?.Invoke();
         }
 
-        private void SuccessConditionJoystickSuccessedEventHandler(object sender)
+        private void SuccessConditionMetEventHandler(object sender)
         {
             isDone = true;
             TutorialDone?.Invoke(this);
