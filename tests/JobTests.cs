@@ -15,7 +15,7 @@ namespace Tests
     public class JobTests
     {
         [Fact]
-        public void Job01_StartLoadsProfileFetchesAnExperimentAndStartsTheSession()
+        public void StartLoadsProfileFetchesAnExperimentAndStartsTheSession()
         {
             using var game = new GameDriver().Start(Experiment("Solo", transparency: 1));
 
@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_SettingsPanelShowsAndSavesEachSetting()
+        public void SettingsPanelShowsAndSavesEachSetting()
         {
             using var game = new GameDriver().Start();
             var settings = game.Show(Menu + "/Settings");
@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_LanguageButtonSwitchesTexts()
+        public void LanguageButtonSwitchesTexts()
         {
             using var game = new GameDriver().Start();
             game.Run("click " + Item(0) + "/InfoButton");
@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_SiteButtonOpensItsAddressAndAnEmptyOneLogsAnError()
+        public void SiteButtonOpensItsAddressAndAnEmptyOneLogsAnError()
         {
             using var game = new GameDriver().Start();
             Assert.Contains("open url: https://example.com/", game.Run("click " + Menu + "/SiteButton"));
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_LoggerSilencesDebugOutput()
+        public void LoggerSilencesDebugOutput()
         {
             using var game = new GameDriver().Start();
             game.Run("add MainMenuCanvas Logger");
@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_StarsCounterShowsTheTotalAsFourDigits()
+        public void StarsCounterShowsTheTotalAsFourDigits()
         {
             using var game = new GameDriver().Start();
             Assert.Equal("0000", game.TextOf(Menu + "/StarsCounter"));
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_LevelSelectionShowsOpenLockedAndComingSoonTiles()
+        public void LevelSelectionShowsOpenLockedAndComingSoonTiles()
         {
             using var game = new GameDriver();
             game.SavePrefs("UserLevelProgress", "{\"levels\":[{\"id\":1,\"starsEarned\":2},{\"id\":3,\"starsEarned\":3}]}");
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_LevelsAndBackButtonsSwitchPanels()
+        public void LevelsAndBackButtonsSwitchPanels()
         {
             using var game = new GameDriver().Start();
             game.Run("click " + Menu + "/LevelsButton");
@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_LevelTileStartsItsLevel()
+        public void LevelTileStartsItsLevel()
         {
             using var game = new GameDriver().Start();
             game.Run("click " + Menu + "/LevelsButton", "click " + Tile("InAir", 0) + "/Footer/PlayButton");
@@ -154,7 +154,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_ScheduleHoldsTheTargetCountOrderedAndKeptAcrossRestarts()
+        public void ScheduleHoldsTheTargetCountOrderedAndKeptAcrossRestarts()
         {
             using var game = new GameDriver().Start();
             var schedule = GameInstance.Instance.FlightScheduleManager.ScheduleList;
@@ -167,7 +167,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_ScheduleListShowsEachFlightAndCountsDown()
+        public void ScheduleListShowsEachFlightAndCountsDown()
         {
             using var game = new GameDriver().Start();
             var record = game.Get<FlightSelectionItem>(Item(0)).ScheduleRecord;
@@ -184,7 +184,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_FlightConfirmationShowsTheFlightAndBeginsItWhenReady()
+        public void FlightConfirmationShowsTheFlightAndBeginsItWhenReady()
         {
             using var game = new GameDriver().Start();
             var record = game.Get<FlightSelectionItem>(Item(0)).ScheduleRecord;
@@ -209,7 +209,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_FocusLostSchedulesRemindersAndFocusBackCancelsThem()
+        public void FocusLostSchedulesRemindersAndFocusBackCancelsThem()
         {
             using var game = new GameDriver().Start();
             var marked = game.Get<FlightSelectionItem>(Item(1)).ScheduleRecord;
@@ -226,7 +226,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_TimersExampleEndsItsTimersSavesAndLoadsThemAgain()
+        public void TimersExampleEndsItsTimersSavesAndLoadsThemAgain()
         {
             using var game = new GameDriver().Start();
             var timeController = (ITimeController)GameInstance.Instance.TimeController;
@@ -243,7 +243,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_CabinControlsDriveEngineSoundChassisAndJoystick()
+        public void CabinControlsDriveEngineSoundChassisAndJoystick()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -260,7 +260,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_BoardComputerShowsTheGoalThenRemainingRings()
+        public void BoardComputerShowsTheGoalThenRemainingRings()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -274,7 +274,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job17_CheckpointsShowMessagesAndTheLastSavesStarsAndShowsTheResult()
+        public void CheckpointsShowMessagesAndTheLastSavesStarsAndShowsTheResult()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -290,7 +290,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_DirectionArrowHidesWhileTheCheckpointIsOnScreen()
+        public void DirectionArrowHidesWhileTheCheckpointIsOnScreen()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -305,7 +305,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_OutOfAreaWarnsAndRespawnsAtTheCheckpoint()
+        public void OutOfAreaWarnsAndRespawnsAtTheCheckpoint()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -330,7 +330,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_WaterCrashRespawnsTheAirplane()
+        public void WaterCrashRespawnsTheAirplane()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -340,7 +340,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_PauseMenuStopsAndResumesTime()
+        public void PauseMenuStopsAndResumesTime()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -354,7 +354,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_ResultPanelCloseResumesAndMenuReturnsToTheMainMenu()
+        public void ResultPanelCloseResumesAndMenuReturnsToTheMainMenu()
         {
             using var game = new GameDriver().Start(Experiment("Hard", outOfArea: 1));
             game.PlayLevel("InAir", 0);
@@ -372,7 +372,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_TransparencyExperimentFadesDisabledControlsSensorsAndCabin()
+        public void TransparencyExperimentFadesDisabledControlsSensorsAndCabin()
         {
             using var game = new GameDriver().Start(Experiment("Faded", transparency: 2));
             game.PlayLevel("Tutorial", 1);
@@ -386,7 +386,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job24_ToggleImagesFollowTheToggleState()
+        public void ToggleImagesFollowTheToggleState()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("InAir", 0);
@@ -400,7 +400,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_GroundTutorialRunsItsPagesInOrder()
+        public void GroundTutorialRunsItsPagesInOrder()
         {
             using var game = new GameDriver().Start();
             game.PlayLevel("Tutorial", 0);
@@ -425,7 +425,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job26_InAirTutorialLocksTheControlsAndMovesTheCourseToTheAirplane()
+        public void InAirTutorialLocksTheControlsAndMovesTheCourseToTheAirplane()
         {
             using var game = new GameDriver().Start();
             Input.Tap(30); // a finger still down from the play button
