@@ -66,6 +66,17 @@ namespace Dordevel
         /// The 000 format pads to three digits; for example, 7 of 120 becomes "007 / 120".
         /// </summary>
         public string PassengersCountString => $"{CurrentPassengersCount:000} / {MaxPassengersCount:000}";
+        /// <summary>
+        /// Hours go past 24, so 26.5 hours left reads "26:30:00".
+        /// </summary>
+        public string RemainingTimeString
+        {
+            get
+            {
+                var timeSpan = System.TimeSpan.FromSeconds(RemainingSecondsToFlight);
+                return string.Format("{0:00}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
+            }
+        }
 
         public int ID => id;
         public EAvailibleAirports DepartureId => departureId;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,8 +66,7 @@ namespace Dordevel.UserInterface
         private void UpdatePanelView(object sender)
         {
             headerText.text = currentFlight.Name;
-            var timeSpan = TimeSpan.FromSeconds(currentFlight.RemainingSecondsToFlight);
-            countdownValueText.text = string.Format("{0:00}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
+            countdownValueText.text = currentFlight.RemainingTimeString;
             passengersValueText.text = currentFlight.PassengersCountString;
             rewardValueText.text = currentFlight.RewardValueId.ToString();
 

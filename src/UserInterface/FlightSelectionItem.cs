@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Dordevel.UserInterface.MainMenu;
@@ -95,11 +94,7 @@ namespace Dordevel.UserInterface
                 statusImage.sprite = inprocessSprite;
             }
 
-            TimeSpan timeSpan = TimeSpan.FromSeconds(currentRecord.RemainingSecondsToFlight);
-            countdownText.text = string.Format("{0:00}:{1:00}:{2:00}",
-                            (int)timeSpan.TotalHours,
-                            timeSpan.Minutes,
-                            timeSpan.Seconds);
+            countdownText.text = currentRecord.RemainingTimeString;
         }
 
         public void Clear()
